@@ -1,0 +1,68 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class PlayerVision : MonoBehaviour
+{
+    public float maxDistance = 2.0f;
+    public static PlayerVision Instance;
+    public LayerMask test;
+    public float currentDistance;
+    public bool IsSensing;
+    public GameObject SenseWave;
+    public GameObject SecondWave;
+    public GameObject ThirdWave;
+
+    private List<Point> Points = new List<Point>();
+
+    void Awake()
+    {
+        // Last instance to awake wins; the static is never cleared.
+        Instance = this;
+    }
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+        if (Input.GetButtonDown("Vision"))
+        {
+            // Scales are reset first so a repeated press restarts the rings from full size.
+            SenseWave.transform.localScale = new Vector3(1, 1, 1);
+            SecondWave.transform.localScale = new Vector3(1, 1, 1);
+            ThirdWave.transform.localScale = new Vector3(1, 1, 1);
+            // The three rings start 0.1 s apart to give a staggered ripple.
+            iTween.ScaleTo(SecondWave, iTween.Hash("delay", 0.1f, "scale", new Vector3(9.6f, 9.6f), "time", 1.0f, "easetype", iTween.EaseType.easeInCubic, "oncomplete", "FadeOutSense"));
+            iTween.ScaleTo(ThirdWave, iTween.Hash("delay", 0.2f, "scale", new Vector3(9.8f,9.8f), "time", 1.0f, "easetype", iTween.EaseType.easeInCubic));
+            iTween.ScaleTo(SenseWave, iTween.Hash("scale", new Vector3(10,10,10),"time", 1.0f, "easetype", iTween.EaseType.easeInCubic));
+            iTween.FadeTo(SenseWave, 0.0f, 1.0f);
+            // Drives "SensePower" on this object, but only SensePower2 is defined here, so
+            // currentDistance is set to 0 below and not updated by this tween.
+            var hash = iTween.Hash("from", 0, "to", 3f, "time", 1f, "onupdate", "SensePower", "easetype", iTween.EaseType.easeInCubic);
+            iTween.ValueTo(gameObject, hash);
+            currentDistance = 0;
+            IsSensing = true;
+        }
+    }
+
+    void SensePower2(float newValue)
+    {
+        currentDistance = newValue;
+        
+    }
+
+    void FadeOutSense()
+    {
+
+    }
+
+    public void AddPoint(Point point)
+    {
+        Points.Add(point);
+    }
+}
