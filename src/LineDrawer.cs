@@ -39,7 +39,12 @@ public class LineDrawer : MonoBehaviour
             line.Opacity -= 0.02f;
         }
 
-        // Lines is only cleared here and never drawn.
+        // Outline lines are queued again every frame, so each is drawn once and cleared.
+        foreach(Line line in Lines)
+        {
+            DrawLine(line.Start, line.End, Color.white);
+        }
+
         Lines.Clear();
     }
 

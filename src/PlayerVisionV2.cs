@@ -1,10 +1,11 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
-public class PlayerVision : MonoBehaviour
+public class PlayerVisionV2 : MonoBehaviour
 {
     public float maxDistance = 2.0f;
-    public static PlayerVision Instance;
+    public static PlayerVisionV2 Instance;
     public LayerMask test;
     public float currentDistance;
     public bool IsSensing;
@@ -13,6 +14,7 @@ public class PlayerVision : MonoBehaviour
     public GameObject ThirdWave;
 
     private List<Point> Points = new List<Point>();
+    private bool isDead;
 
     void Awake()
     {
@@ -41,16 +43,28 @@ public class PlayerVision : MonoBehaviour
             iTween.ScaleTo(ThirdWave, iTween.Hash("delay", 0.2f, "scale", new Vector3(9.8f,9.8f), "time", 1.0f, "easetype", iTween.EaseType.easeInCubic));
             iTween.ScaleTo(SenseWave, iTween.Hash("scale", new Vector3(10,10,10),"time", 1.0f, "easetype", iTween.EaseType.easeInCubic));
             iTween.FadeTo(SenseWave, 0.0f, 1.0f);
-            // Drives "SensePower" on this object, but only SensePower2 is defined here, so
-            // currentDistance is set to 0 below and not updated by this tween.
+            // Drives SensePower, which grows currentDistance from 0 to 3.
             var hash = iTween.Hash("from", 0, "to", 3f, "time", 1f, "onupdate", "SensePower", "easetype", iTween.EaseType.easeInCubic);
             iTween.ValueTo(gameObject, hash);
             currentDistance = 0;
             IsSensing = true;
+            TimerCanvas.Instance.FadeOutAnimation();
+        }
+
+        if (IsSensing)
+        {
+            foreach (Point p in Points)
+            {
+                // Points within the sense distance light up.
+                if (Vector3.Distance(p.transform.position, transform.position) <= currentDistance)
+                {
+                    p.IsActive = true;
+                }
+            }
         }
     }
 
-    void SensePower2(float newValue)
+    void SensePower(float newValue)
     {
         currentDistance = newValue;
         
@@ -64,5 +78,22 @@ public class PlayerVision : MonoBehaviour
     public void AddPoint(Point point)
     {
         Points.Add(point);
+    }
+
+    public void Died()
+    {
+        // Called every frame once time runs low; only the first call ends the game.
+        if (!isDead)
+        {
+            TimerCanvas.Instance.FadeOutImage();
+            // The fade to black takes about 200 frames.
+            Invoke("EndGame", 3.4f);
+            isDead = true;
+        }
+    }
+
+    void EndGame()
+    {
+        SceneManager.LoadScene(2);
     }
 }

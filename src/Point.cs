@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class Point : MonoBehaviour
+{
+    public bool IsActive;
+    public Point[] Connected;
+}
