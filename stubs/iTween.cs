@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class iTween : MonoBehaviour
 {
-    public enum EaseType { linear, easeOutCirc, easeInCubic }
+    public enum EaseType { easeOutCirc, easeInCubic }
 
     Hashtable args;
     // Called once the delay is over; it reads where the target stands and returns the step.
