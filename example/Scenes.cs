@@ -56,8 +56,7 @@ public static class Scenes
     {
         Camera();
         var menu = Add<MenuController>("Menu");
-        var buttons = new[] { Sprite("Start", 0, 1), Sprite("About", 0, -1) };
-        Set(menu, "m_Buttons", buttons);
+        Set(menu, "m_Buttons", new[] { Sprite("Start", 0, 1), Sprite("About", 0, -1) });
         Set(menu, "m_Selected", Sprites("Start selected", "About selected"));
         Set(menu, "m_Deselected", Sprites("Start", "About"));
         Set(menu, "m_Masking", Add<RectTransform>("Mask"));
