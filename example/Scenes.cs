@@ -37,7 +37,7 @@ public static class Scenes
     {
         var camera = Add<Camera>("Camera");
         camera.gameObject.tag = "MainCamera";
-        camera.gameObject.AddComponent<LineDrawer>();
+        camera.gameObject.AddComponent<LineDrawer>().mat = new Material();
     }
 
     // The sound wave prefab: the engine does not run it until it is instantiated.

@@ -51,6 +51,7 @@ public class LineDrawer : MonoBehaviour
     //For drawing temporary lines.
     void DrawLine(Vector3 start, Vector3 end, Color color)
     {
+        mat.SetPass(0);
         GL.Begin(GL.LINES);
         GL.Color(color);
         GL.Vertex3(start.x, start.y, start.z);

@@ -38,13 +38,15 @@ public class PlayerVisionV2 : MonoBehaviour
             SenseWave.transform.localScale = new Vector3(1, 1, 1);
             SecondWave.transform.localScale = new Vector3(1, 1, 1);
             ThirdWave.transform.localScale = new Vector3(1, 1, 1);
+            // The last press faded the first ring out, so it is shown again.
+            SenseWave.GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 1);
             // The three rings start 0.1 s apart to give a staggered ripple.
             iTween.ScaleTo(SecondWave, iTween.Hash("delay", 0.1f, "scale", new Vector3(9.6f, 9.6f), "time", 1.0f, "easetype", iTween.EaseType.easeInCubic, "oncomplete", "FadeOutSense"));
             iTween.ScaleTo(ThirdWave, iTween.Hash("delay", 0.2f, "scale", new Vector3(9.8f,9.8f), "time", 1.0f, "easetype", iTween.EaseType.easeInCubic));
             iTween.ScaleTo(SenseWave, iTween.Hash("scale", new Vector3(10,10,10),"time", 1.0f, "easetype", iTween.EaseType.easeInCubic));
             iTween.FadeTo(SenseWave, 0.0f, 1.0f);
             // Drives SensePower, which grows currentDistance from 0 to 3.
-            var hash = iTween.Hash("from", 0, "to", 3f, "time", 1f, "onupdate", "SensePower", "easetype", iTween.EaseType.easeInCubic);
+            var hash = iTween.Hash("from", 0f, "to", 3f, "time", 1f, "onupdate", "SensePower", "easetype", iTween.EaseType.easeInCubic);
             iTween.ValueTo(gameObject, hash);
             currentDistance = 0;
             IsSensing = true;

@@ -255,11 +255,12 @@ namespace UnityEngine
         public static Camera main => Engine.Live<Camera>().FirstOrDefault(camera => camera.CompareTag("MainCamera"));
     }
 
-    // Records the lines drawn in the current frame, with their colour.
+    // Records the lines drawn in the current frame, with their colour and the material whose pass is set.
     public static class GL
     {
         public const int LINES = 1;
-        public static List<(Vector3 start, Vector3 end, Color color)> lines = new List<(Vector3, Vector3, Color)>();
+        public static List<(Vector3 start, Vector3 end, Color color, Material material)> lines = new List<(Vector3, Vector3, Color, Material)>();
+        internal static Material material;
         static Color color;
         static Vector3? start;
 
@@ -275,7 +276,7 @@ namespace UnityEngine
                 start = v;
                 return;
             }
-            lines.Add((start.Value, v, color));
+            lines.Add((start.Value, v, color, material));
             start = null;
         }
 
@@ -286,7 +287,11 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public bool SetPass(int pass) => true;
+        public bool SetPass(int pass)
+        {
+            GL.material = this;
+            return true;
+        }
     }
 
     public class Sprite : Object { }

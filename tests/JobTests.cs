@@ -100,6 +100,10 @@ public class JobTests
         Assert.Equal((3, true), (PlayerVisionV2.Instance.currentDistance, Get<Point>("Point 3").IsActive));
         Assert.Equal(new[] { 10f, 9.6f, 9.8f }, new[] { "Ring 1", "Ring 2", "Ring 3" }.Select(ring => Find(ring).transform.localScale.x));
         Assert.Equal(0, Get<SpriteRenderer>("Ring 1").color.a);
+        // A second press shows the first ring again.
+        Engine.Step("Vision");
+        Run(0.5f);
+        Assert.InRange(Get<SpriteRenderer>("Ring 1").color.a, 0.4f, 0.6f);
     }
 
     [Fact]
@@ -128,6 +132,7 @@ public class JobTests
         drawer.Lines.Add(new Line());
         Engine.Step();
         Assert.Equal(new[] { 1f, 1f }, GL.lines.Select(l => l.color.a));
+        Assert.All(GL.lines, l => Assert.Same(drawer.mat, l.material));
         Assert.Empty(drawer.Lines);
         Engine.Step();
         Assert.Equal(0.98f, GL.lines.Single().color.a, 4);
