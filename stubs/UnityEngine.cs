@@ -255,7 +255,7 @@ namespace UnityEngine
         public static Camera main => Engine.Live<Camera>().FirstOrDefault(camera => camera.CompareTag("MainCamera"));
     }
 
-    // Records the lines drawn in the current frame, with their colour and the material whose pass is set.
+    // Records the lines drawn in the current frame, with their colour and the material last set.
     public static class GL
     {
         public const int LINES = 1;
@@ -287,11 +287,7 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public bool SetPass(int pass)
-        {
-            GL.material = this;
-            return true;
-        }
+        public void SetPass(int pass) => GL.material = this;
     }
 
     public class Sprite : Object { }
