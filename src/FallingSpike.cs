@@ -13,8 +13,7 @@ public class FallingSpike : MonoBehaviour
     void Start()
     {
         // With the default 0.5, about half of spikes start already activated and never fall.
-        float random = Random.Range(0.0f, 1.0f);
-        if (random <= PercentageToActivate)
+        if (Random.Range(0.0f, 1.0f) <= PercentageToActivate)
         {
             IsActivated = false;
         }

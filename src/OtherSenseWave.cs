@@ -21,8 +21,7 @@ public class OtherSenseWave : MonoBehaviour
         SenseWave.transform.localScale = new Vector3(MinSize, MinSize);
         iTween.ScaleTo(SenseWave, iTween.Hash("scale", new Vector3(MaxSize, MaxSize), "time", 1f, "easetype", iTween.EaseType.easeOutCirc));
         iTween.ValueTo(gameObject, iTween.Hash("from", MinFade, "to", 0f, "time", 1f, "onupdate", "FadeObject"));
-        var hash = iTween.Hash("from", MinDistance, "to", MaxDistance, "time", 1f, "onupdate", "SensePower", "easetype", iTween.EaseType.easeOutCirc);
-        iTween.ValueTo(gameObject, hash);
+        iTween.ValueTo(gameObject, iTween.Hash("from", MinDistance, "to", MaxDistance, "time", 1f, "onupdate", "SensePower", "easetype", iTween.EaseType.easeOutCirc));
         // Matches the 1 s duration of the tweens, so the object is removed as they finish.
         Destroy(gameObject, 1);
     }

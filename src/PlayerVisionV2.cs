@@ -46,8 +46,7 @@ public class PlayerVisionV2 : MonoBehaviour
             iTween.ScaleTo(SenseWave, iTween.Hash("scale", new Vector3(10,10,10),"time", 1.0f, "easetype", iTween.EaseType.easeInCubic));
             iTween.FadeTo(SenseWave, 0.0f, 1.0f);
             // Drives SensePower, which grows currentDistance from 0 to 3.
-            var hash = iTween.Hash("from", 0f, "to", 3f, "time", 1f, "onupdate", "SensePower", "easetype", iTween.EaseType.easeInCubic);
-            iTween.ValueTo(gameObject, hash);
+            iTween.ValueTo(gameObject, iTween.Hash("from", 0f, "to", 3f, "time", 1f, "onupdate", "SensePower", "easetype", iTween.EaseType.easeInCubic));
             currentDistance = 0;
             IsSensing = true;
             TimerCanvas.Instance.FadeOutAnimation();
