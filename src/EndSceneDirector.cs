@@ -31,7 +31,7 @@ public class EndSceneDirector : MonoBehaviour
 
     void SpawnWave()
     {
-        Instantiate(OtherSenseWave, new Vector3(0, 0, 0), Quaternion.identity);
+        Instantiate(OtherSenseWave, Vector3.zero, Quaternion.identity);
     }
 
     void FadeObject(float value)

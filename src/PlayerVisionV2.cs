@@ -39,7 +39,7 @@ public class PlayerVisionV2 : MonoBehaviour
             SecondWave.transform.localScale = new Vector3(1, 1, 1);
             ThirdWave.transform.localScale = new Vector3(1, 1, 1);
             // The last press faded the first ring out, so it is shown again.
-            SenseWave.GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 1);
+            SenseWave.GetComponent<SpriteRenderer>().color = Color.white;
             // The three rings start 0.1 s apart to give a staggered ripple.
             iTween.ScaleTo(SecondWave, iTween.Hash("delay", 0.1f, "scale", new Vector3(9.6f, 9.6f), "time", 1.0f, "easetype", iTween.EaseType.easeInCubic, "oncomplete", "FadeOutSense"));
             iTween.ScaleTo(ThirdWave, iTween.Hash("delay", 0.2f, "scale", new Vector3(9.8f,9.8f), "time", 1.0f, "easetype", iTween.EaseType.easeInCubic));
