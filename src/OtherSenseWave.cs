@@ -9,8 +9,8 @@ public class OtherSenseWave : MonoBehaviour
     public float MaxSize = 0.5f;
     public float MinFade = 0.7f;
 
-    RaycastHit2D hit1 = new RaycastHit2D();
-    RaycastHit2D hit2 = new RaycastHit2D();
+    RaycastHit2D lastHit = new RaycastHit2D();
+    RaycastHit2D hit = new RaycastHit2D();
 
     public LayerMask layers;
     private float currentDistance;
@@ -34,24 +34,24 @@ public class OtherSenseWave : MonoBehaviour
         // coincide.
         for (int i = 0; i <= 180; i++)
         {
-            hit2 = Physics2D.Raycast(transform.position, DegreeToVector3(2 * i), currentDistance, layers);
+            hit = Physics2D.Raycast(transform.position, DegreeToVector3(2 * i), currentDistance, layers);
 
             // Only colliders tagged "Vision" contribute outline segments.
-            if (hit2.collider != null && hit2.collider.CompareTag("Vision"))
+            if (hit.collider != null && hit.collider.CompareTag("Vision"))
             {
-                if (currentDistance >= hit2.distance)
+                if (currentDistance >= hit.distance)
                 {
-                    if (hit1.collider != null)
+                    if (lastHit.collider != null)
                     {
                         // A segment is drawn only when two adjacent rays hit the same object,
                         // tracing its outline between the two hit points.
-                        if (hit1.transform == hit2.transform)
+                        if (lastHit.transform == hit.transform)
                         {
-                            Line x = new Line();
-                            x.Start = hit1.point;
-                            x.End = hit2.point;
+                            Line line = new Line();
+                            line.Start = lastHit.point;
+                            line.End = hit.point;
                             // Requires the main camera to have a LineDrawer component.
-                            Camera.main.GetComponent<LineDrawer>().RayLines.Add(x);
+                            Camera.main.GetComponent<LineDrawer>().RayLines.Add(line);
                         }
                     }
                 }
@@ -59,7 +59,7 @@ public class OtherSenseWave : MonoBehaviour
 
             // Carried over even on a miss, so a miss breaks the segment chain; it also persists
             // between calls, pairing ray 180 with the next call's ray 0.
-            hit1 = hit2;
+            lastHit = hit;
         }
     }
 
